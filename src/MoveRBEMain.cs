@@ -240,8 +240,7 @@ public class MoveRBEMain : MonoBehaviour
             {
                 if(!bMountBolt)
                 {
-                    // The return value is ignored and hit keeps its last contents on a miss, so
-                    // the name check can match a collider from an earlier frame.
+                    // A miss leaves hit without a collider, so only a click on this wrench counts.
                     Physics.Raycast(ray, out hit);
 
 
@@ -801,11 +800,11 @@ public class MoveRBEMain : MonoBehaviour
 
     /// <summary>
     /// Puts the scene back to its loaded state: all tools hidden, latches cleared, every part moved
-    /// to originPos. stepRel is not changed, so a reset in the middle of a step lets Update keep
-    /// running that step from the reset positions.
+    /// to originPos, and no step running until StartButton_Click.
     /// </summary>
     public void ReStartButton_Click()
     {
+        stepRel = stateRel.End;
         smallhexa_v.SetActive(false);
         smallhexa_v2.SetActive(false);
         largehexa_h1.SetActive(false);
