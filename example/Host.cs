@@ -64,7 +64,7 @@ public class Host
             CameraEvents.OnRequestButtonAction?.Invoke(CameraEvents.Action.Help, true);
             return true;
         }
-        if (w.Length == 2 && w[0] == "wait" && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+        if (w.Length == 2 && w[0] == "wait" && Number(w[1], out float seconds))
         {
             for (int i = 0; i < Math.Round(seconds / Step); i++) Engine.RunFrame(Step);
             return true;
@@ -76,14 +76,14 @@ public class Host
             if (button != null) button.onClick.Invoke();
             else Input.Press(go.transform.position);
         }
-        else if (w[0] == "move" && w.Length == 5 && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
-            && float.TryParse(w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)
-            && float.TryParse(w[4], NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
+        else if (w[0] == "move" && w.Length == 5 && Number(w[2], out float x) && Number(w[3], out float y) && Number(w[4], out float z))
             go.transform.position = new Vector3(x, y, z);
         else return false;
         Engine.RunFrame(Step);
         return true;
     }
+
+    static bool Number(string text, out float value) => float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     /// <summary>The scene of every build index, wired as the scene's inspector would wire it.</summary>
     void Build(int buildIndex)
