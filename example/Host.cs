@@ -175,9 +175,10 @@ public class Host
     static void Proximity(dynamic swap, GameObject camera)
     {
         string name = swap.gameObject.name;
-        swap.gameObject.AddComponent<MeshRenderer>().materials = new[] { new Material(name + "_material0") };
+        var far = new Material(name + "_material0");
+        swap.gameObject.AddComponent<MeshRenderer>().materials = new[] { far };
         swap._TouchCamera = camera;
-        swap._material0 = new Material(name + "_material0");
+        swap._material0 = far;
         swap._material1 = new Material(name + "_material1");
         swap.dist = 2f;
     }
