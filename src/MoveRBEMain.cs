@@ -867,7 +867,8 @@ public class MoveRBEMain : MonoBehaviour
         txtToolText.text = "";
         txtToolText.text = "Next tools to use : ";
 
-        // Leaves both objects visible, the same state as when the blink is still playing.
+        // Stops a running blink and leaves both objects visible.
+        StopAllCoroutines();
         Pilot.SetActive(true);
         Ssv.SetActive(true);
 

@@ -120,7 +120,9 @@ namespace UnityEngine
         internal bool started;
 
         /// <summary>Runs the routine to its first yield now; the engine resumes it after each wait.</summary>
-        public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
 
     public sealed class WaitForSeconds
@@ -232,7 +234,8 @@ namespace UnityEngine
     /// <summary>The engine's frame loop, which the host drives.</summary>
     public static class Engine
     {
-        static readonly List<(IEnumerator routine, float resumeAt)> routines = new List<(IEnumerator, float)>();
+        internal static readonly List<(MonoBehaviour owner, IEnumerator routine, float resumeAt)> routines =
+            new List<(MonoBehaviour, IEnumerator, float)>();
 
         /// <summary>
         /// One frame: Start on each new enabled behaviour of an active object, then Update on each, then
@@ -246,13 +249,13 @@ namespace UnityEngine
             foreach (var b in Live()) if (b.started) Call(b, "Update");
             Input.down = false;
             foreach (var r in routines.ToArray())
-                if (Time.time >= r.resumeAt && routines.Remove(r)) Resume(r.routine);
+                if (Time.time >= r.resumeAt && routines.Remove(r)) Resume(r.owner, r.routine);
         }
 
-        internal static void Resume(IEnumerator routine)
+        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((routine, Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0)));
+                routines.Add((owner, routine, Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0)));
         }
 
         /// <summary>Destroys every object of the scene, calling OnDestroy on its behaviours.</summary>
