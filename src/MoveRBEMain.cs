@@ -77,7 +77,7 @@ public class MoveRBEMain : MonoBehaviour
     /// </summary>
     private bool bMountBolt = false;
     private bool bHousingNut = false;
-    private bool bIncatorBolt = false;
+    private bool bIndicatorBolt = false;
     private bool bFixScrew = false;
     private bool bFairingNut_Diaph = false;
     private bool bFixedOrifice = false;
@@ -402,7 +402,7 @@ public class MoveRBEMain : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0))
             {
-                if(!bIncatorBolt)
+                if(!bIndicatorBolt)
                 {
                     Physics.Raycast(ray, out hit);
 
@@ -411,7 +411,7 @@ public class MoveRBEMain : MonoBehaviour
                         anim = largehexa_v2.GetComponent<Animation>();
                         anim.Play("HexaWrenchAni_H");
 
-                        bIncatorBolt = true;
+                        bIndicatorBolt = true;
                     }
 
                 }
@@ -419,7 +419,7 @@ public class MoveRBEMain : MonoBehaviour
             }
 
 
-            if (bIncatorBolt)
+            if (bIndicatorBolt)
             {
                 Vector3 mDir = new Vector3(0, -mSpeed * Time.deltaTime, 0);
 
@@ -823,7 +823,7 @@ public class MoveRBEMain : MonoBehaviour
         // Cleared so each clicked step waits for a new wrench hit again.
         bMountBolt = false;
         bHousingNut = false;
-        bIncatorBolt = false;
+        bIndicatorBolt = false;
         bFixScrew = false;
         bFairingNut_Diaph = false;
         bFixedOrifice = false;
