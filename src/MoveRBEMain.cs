@@ -612,7 +612,7 @@ public class MoveRBEMain : MonoBehaviour
             if (Vector3.Distance(_Limitor_Diaph.transform.position, localPos["Limitor_Diaph"]) >= distance)
             {
                 // The enum lists guide before fairnut, but control goes limitor, fairnut, guide,
-                // upplate, fixedOrif; projector, limitor and fixedOrif are the only other targets.
+                // upplate, fixedOrif.
                 stepRel = stateRel.fairnut;
 
                 //Next Tool 관련
